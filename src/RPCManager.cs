@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.IO.Pipes;
+using System.Net.Sockets;
+using UnityEngine;
+using ProtoBuf;
+
+namespace InjectedLib
+{
+	public class RPCManager : MonoBehaviour
+	{
+
+		public static NamedPipeServerStream _server;
+		public static Queue<ProtoMessage> Msgs = new Queue<ProtoMessage>();
+		/// <summary>
+		/// Unity only calls Start and Update on an attached component, so a cube hosts it.
+		/// </summary>
+		public static void Init() {
+			Debug.LogError("Init Called");
+			//create a GameObject with the RPCManager script
+			GameObject gameObject = GameObject.CreatePrimitive(PrimitiveType.Cube);
+			gameObject.AddComponent<RPCManager>();
+		}
+		
+		void Start() {
+			// Keeps the pipe and per-frame polling alive across scene loads.
+			DontDestroyOnLoad(this);
+			// Byte mode: message boundaries come from the Fixed32 length prefix.
+			_server = new NamedPipeServerStream("loa", PipeDirection.InOut, 10, PipeTransmissionMode.Byte, PipeOptions.None);
+			_server.BeginWaitForConnection(new AsyncCallback(handleConnection), null);
+		}
+
+		void handleConnection(IAsyncResult ar) {
+			_server.EndWaitForConnection(ar);
+			_server.BeginWaitForConnection(new AsyncCallback(handleConnection), null);
+			Read();
+		}
+
+		static void Read() {
+			byte[] buf = new byte[4096];
+			if (!_server.IsConnected) { return; }
+			// Runs off the main thread, so Unity calls wait for Update.
+			_server.BeginRead(buf, 0, 4096, new AsyncCallback(ar => {
+				_server.EndRead(ar);
+				ProtoMessage protoMessage = ProtoBuf.Serializer.DeserializeWithLengthPrefix<ProtoMessage>(new System.IO.MemoryStream(buf), ProtoBuf.PrefixStyle.Fixed32);
+				// A NullMessage ends this read chain.
+				if (protoMessage.Type != MessageType.NullMessage) {
+					Debug.LogError("Msg added to queue " + protoMessage.Type);
+					lock (Msgs) {
+						Msgs.Enqueue(protoMessage);
+					}
+					Read();
+				}
+			}), null);
+		}
+
+		/// <summary>
+		/// Handles at most one message per frame; this lock pairs with the one in Read.
+		/// </summary>
+		void Update() {
+			ProtoMessage message = null;
+			lock (Msgs) {
+				if (Msgs.Count > 0) {
+					message = Msgs.Dequeue();
+				}
+			}
+			if (message != null) {
+				switch (message.Type) {
+					case MessageType.NullMessage:
+						return;
+					case MessageType.SendChat:
+						var chatCommand = message.DeserializeMsg<CustomCommandProto>();
+						GameObjectSingleton<ApplicationController>.Instance.ClientModule.SendChat("/" + chatCommand.CommandString);
+						break;
+					case MessageType.SendScriptCommand:
+						var scriptCommand = message.DeserializeMsg<CustomCommandProto>();
+						GameObjectSingleton<ApplicationController>.Instance.ClientModule.SendChat("/" + scriptCommand.CommandString);
+						break;
+					default:
+						Debug.LogError("Unhandled msg " + message.Type);
+						return;
+				}
+			}
+		}
+
+		void SendProtoMessage(ProtoMessage protoMessage) {
+			// Drops the message when no client is connected.
+			if (!_server.IsConnected) { return; }
+			Debug.LogError("Sending State");
+			ProtoBuf.Serializer.SerializeWithLengthPrefix(_server, protoMessage, ProtoBuf.PrefixStyle.Fixed32);
+			Debug.LogError("State sent");
+		}
+
+	}
+}
