@@ -32,7 +32,6 @@ namespace InjectedLib
 
 		void handleConnection(IAsyncResult ar) {
 			_server.EndWaitForConnection(ar);
-			_server.BeginWaitForConnection(new AsyncCallback(handleConnection), null);
 			Read();
 		}
 
@@ -40,8 +39,13 @@ namespace InjectedLib
 			byte[] buf = new byte[4096];
 			if (!_server.IsConnected) { return; }
 			// Runs off the main thread, so Unity calls wait for Update.
-			_server.BeginRead(buf, 0, 4096, new AsyncCallback(ar => {
+			_server.BeginRead(buf, 0, 4, new AsyncCallback(ar => {
 				_server.EndRead(ar);
+				// The body is read whole, so the next message waits in the pipe.
+				int length = BitConverter.ToInt32(buf, 0);
+				for (int read = 0, n = 1; n > 0 && read < length; read += n) {
+					n = _server.Read(buf, 4 + read, length - read);
+				}
 				ProtoMessage protoMessage = ProtoBuf.Serializer.DeserializeWithLengthPrefix<ProtoMessage>(new System.IO.MemoryStream(buf), ProtoBuf.PrefixStyle.Fixed32);
 				// A NullMessage ends this read chain.
 				if (protoMessage.Type != MessageType.NullMessage) {
