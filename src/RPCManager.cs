@@ -30,7 +30,7 @@ namespace InjectedLib
 			_server.BeginWaitForConnection(new AsyncCallback(handleConnection), null);
 		}
 
-		void handleConnection(IAsyncResult ar) {
+		static void handleConnection(IAsyncResult ar) {
 			_server.EndWaitForConnection(ar);
 			Read();
 		}
@@ -40,11 +40,21 @@ namespace InjectedLib
 			if (!_server.IsConnected) { return; }
 			// Runs off the main thread, so Unity calls wait for Update.
 			_server.BeginRead(buf, 0, 4, new AsyncCallback(ar => {
-				_server.EndRead(ar);
-				// The body is read whole, so the next message waits in the pipe.
-				int length = BitConverter.ToInt32(buf, 0);
-				for (int read = 0, n = 1; n > 0 && read < length; read += n) {
-					n = _server.Read(buf, 4 + read, length - read);
+				int read = _server.EndRead(ar), n = read;
+				// Prefix and body are read whole, so the next message waits in the pipe.
+				for (; n > 0 && read < 4; read += n) {
+					n = _server.Read(buf, read, 4 - read);
+				}
+				int length = n > 0 ? 4 + BitConverter.ToInt32(buf, 0) : 0;
+				if (length > buf.Length) { Array.Resize(ref buf, length); }
+				for (; n > 0 && read < length; read += n) {
+					n = _server.Read(buf, read, length - read);
+				}
+				// A client that hangs up frees the pipe for the next one.
+				if (n == 0) {
+					_server.Disconnect();
+					_server.BeginWaitForConnection(new AsyncCallback(handleConnection), null);
+					return;
 				}
 				ProtoMessage protoMessage = ProtoBuf.Serializer.DeserializeWithLengthPrefix<ProtoMessage>(new System.IO.MemoryStream(buf), ProtoBuf.PrefixStyle.Fixed32);
 				// A NullMessage ends this read chain.

@@ -30,6 +30,15 @@ namespace InjectedLib.Tests
 				Send(client, Message(MessageType.RequestGameState, ""), Message(MessageType.SendChat, "four"));
 				WaitFor(logSync, log, "Unhandled msg RequestGameState");
 				WaitFor(chatSync, chat, "/four\n");
+			}
+			// The pipe is freed for the next client, whose prefix may come in parts and body pass 4096 bytes.
+			using (var client = new NamedPipeClientStream(".", "loa", PipeDirection.InOut)) {
+				client.Connect(10000);
+				byte[] big = Message(MessageType.SendChat, new string('x', 5000));
+				Send(client, big.Take(1).ToArray());
+				Thread.Sleep(100);
+				Send(client, big.Skip(1).ToArray());
+				WaitFor(chatSync, chat, "/" + new string('x', 5000) + "\n");
 				Send(client, Message(MessageType.NullMessage, ""), Message(MessageType.SendChat, "five"));
 				// Nothing to poll for: the message must stay unread.
 				Thread.Sleep(500);
