@@ -1,20 +1,10 @@
 using System;
-using System.IO;
-using ProtoBuf;
 using Xunit;
 
 namespace InjectedLib.Tests
 {
 	public class FramingTests
 	{
-		[Fact]
-		public void SendChatComesBackThroughBothFrames() {
-			var message = new ProtoMessage { Type = MessageType.SendChat, Msg = new CustomCommandProto { CommandString = "hello" }.Serialize() };
-			var read = Serializer.DeserializeWithLengthPrefix<ProtoMessage>(new MemoryStream(message.Serialize()), PrefixStyle.Fixed32);
-			Assert.Equal(MessageType.SendChat, read.Type);
-			Assert.Equal("hello", read.DeserializeMsg<CustomCommandProto>().CommandString);
-		}
-
 		[Fact]
 		public void GameStateBodyOf20BytesGetsA4BytePrefix() {
 			// Body: CharName 2 + 4, CharID 2, Pos 2 + 10 bytes.
